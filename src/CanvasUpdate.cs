@@ -1,0 +1,37 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class CanvasUpdate : MonoBehaviour
+{
+    
+    
+    [SerializeField] TMP_Text PlayerLiveValue;
+    [SerializeField] Slider HealthBar;
+    [SerializeField] Image ImageHealthBar;
+    private void Start()
+    {
+        EventManager.Instance.StartListening("PlayerLivesValue", SetPlayerLivesValue);
+        
+    }
+
+    /// <summary>
+    /// The default null lets this run both as an event listener and as a direct call.
+    /// </summary>
+    public void SetPlayerLivesValue(GameObject gameObject = null)
+    {
+        PlayerLiveValue.text = MainManager.Instance.PlayerLive.ToString()+"/"+MainManager.Instance.PlayerLiveMax.ToString();
+        // Lives as a fraction of the maximum, e.g. 3 of 4 gives 0.75.
+        float i = (float)MainManager.Instance.PlayerLive / (float)MainManager.Instance.PlayerLiveMax;
+        if (i >= 0.76f)
+            ImageHealthBar.color = Color.green;
+        // The checks run in order, so a lower band overwrites a higher one: 0.4 ends red.
+        if (i <= 0.75f)
+            ImageHealthBar.color = Color.yellow;
+        if (i <= 0.5f)
+            ImageHealthBar.color = Color.red;
+
+        HealthBar.value = i;
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class PlayerCollider : MonoBehaviour
+{
+    [SerializeField] public GameObject EnemyDamagePrefab;
+    [SerializeField] public GameObject PlayerDamagePrefab;
+    private float PlayerGetDamage;
+    private float EnemyGetDamage;
+    /// <summary>
+    /// Despite the names, EnemyGetDamage is taken from the player and PlayerGetDamage from the
+    /// enemy.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.tag == "Enemy")
+        {
+            var enemy = collision.gameObject.GetComponent<EnemyData>();
+            var enemyDamage = enemy.Damage * enemy.EnemyLive;
+            var playerDamage = 100 * MainManager.Instance.PlayerDamage;
+            // With Damage 5, EnemyLive 20 and PlayerDamage 10, this gives ceil(100 / 1000 * 10 /
+            // 2) = ceil(0.5) = 1.
+            EnemyGetDamage = Mathf.Ceil((enemyDamage / playerDamage * 10f) / 2);//round up for integers
+            // With PlayerLive 100, PlayerDamage 10 and enemy 20 × 5, this gives 1000 / 100 = 10.
+            PlayerGetDamage = Mathf.Abs(Mathf.RoundToInt(MainManager.Instance.PlayerLive * MainManager.Instance.PlayerDamage / (enemy.EnemyLive * enemy.Damage)));
+            // A floor of 1 makes every contact cost both sides something.
+            if (EnemyGetDamage < 1f) { EnemyGetDamage = 1f; }
+            if (PlayerGetDamage < 1f) { PlayerGetDamage = 1f; }
+            MainManager.Instance.PlayerLiveDec(EnemyGetDamage);
+            enemy.EnemyLive -= PlayerGetDamage;
+            
+            var tmp = Instantiate(PlayerDamagePrefab, transform.position + new Vector3(0, 2f, 0), Quaternion.identity);
+            PlayerDamage Dpclass = tmp.GetComponent<PlayerDamage>();
+            // Receives health already reduced by the hit, because PlayerLiveDec ran first.
+            Dpclass.StartDamage(MainManager.Instance.PlayerLive, EnemyGetDamage, collision.gameObject);
+
+            var tmp2 = Instantiate(EnemyDamagePrefab, transform.position + new Vector3(0, 0.05f, 0), Quaternion.identity);
+            EnemyDamage Edclass = tmp2.GetComponent<EnemyDamage>();
+            Edclass.StartDamage(enemy.EnemyLive, PlayerGetDamage, collision.gameObject);
+        }
+
+        if (collision.tag == "GoNextLevel")
+        {
+            EventManager.Instance.TriggerEvent("NextLevel", gameObject);
+        }
+    }
+}
