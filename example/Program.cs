@@ -50,7 +50,7 @@ public static class Program
         Console.WriteLine($"Hermelina at x={Scenes.Player.transform.position.x:F2}: info panel shown={Scenes.InfoPanel.activeSelf}; {Flags()}");
         Walk(9.6f);
         var spider = Scenes.Enemy.GetComponent<EnemyData>();
-        Console.WriteLine($"Spider touched: HUD {Hud()}, spider lives {spider.EnemyLive}, its colour {Scenes.Enemy.GetComponent<SpriteRenderer>().color.g:F0} green");
+        Console.WriteLine($"Spider touched: HUD {Hud()}, spider lives {spider.EnemyLive}");
         Send("OnActionMode");
         Send("OnAction");
         Scenes.Player.GetComponent<PlayerController>().PlayHammerSound();

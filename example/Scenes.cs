@@ -14,7 +14,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    public static GameObject Player, MainCamera, Canvas, Menu, About, ExitQuestion, InfoPanel, Marker, Hermelina, Enemy, Gem, Block,
+    public static GameObject Player, Hammer, MainCamera, Canvas, Menu, About, ExitQuestion, InfoPanel, Marker, Hermelina, Enemy, Gem, Block,
         LeverPlatform, LeverStones, Wall, Door, Platform, Skull;
     public static PlayableDirector Intro, PlatformTimeline, StonesTimeline, SkullTimeline;
 
@@ -88,11 +88,11 @@ public static class Scenes
         Player = Make("Player", Vector3.zero, tag: "Player");
         Player.AddComponent<Rigidbody2D>();
         Box(Player, 0.6f, 1.5f, false);
-        var hammer = Make("Hammer", new Vector3(0.8f, 0.1f), Player, "Hammer", false);
-        Box(hammer, 0.5f, 0.5f, true);
-        hammer.AddComponent<HammerCollider>().Set("HammerParticlePrefab", particles.GetComponent<ParticleSystem>());
+        Hammer = Make("Hammer", new Vector3(0.8f, 0.1f), Player, "Hammer", false);
+        Box(Hammer, 0.5f, 0.5f, true);
+        Hammer.AddComponent<HammerCollider>().Set("HammerParticlePrefab", particles.GetComponent<ParticleSystem>());
         Player.AddComponent<PlayerController>().Set("animator", Player.AddComponent<Animator>()).Set("hammerSound", Player.AddComponent<AudioSource>());
-        Player.AddComponent<PlayerWeapon>().Set("Weapon", hammer);
+        Player.AddComponent<PlayerWeapon>().Set("Weapon", Hammer);
         var sensor = Make("PlayerCollider", Vector3.zero, Player, "PlayerCollider");
         Box(sensor, 0.6f, 1.5f, true);
         var playerCollider = sensor.AddComponent<PlayerCollider>();
