@@ -162,7 +162,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => fixedDeltaTime * timeScale;
-        public static float time => (float)Engine.time;
         public static int frameCount { get; internal set; }
     }
 }

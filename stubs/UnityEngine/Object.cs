@@ -162,7 +162,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         // A child's world position follows its parent's position and rotation.
         public Vector3 position
