@@ -32,6 +32,14 @@ public class CameraRoll : MonoBehaviour
 		CurrentTarget = Player;
 		EventManager.Instance.StartListening("CameraShake", HammerCameraShake);
 	}
+	private void OnDestroy()
+	{
+		// The event list is static, so the listener is removed with this camera.
+		if (EventManager.Instance != null)
+		{
+			EventManager.Instance.StopListening("CameraShake", HammerCameraShake);
+		}
+	}
 	private void LateUpdate()
 	{
 		// During a cutscene this follows CurrentTarget; otherwise Y is replaced below by the floor

@@ -16,6 +16,15 @@ public class CanvasUpdate : MonoBehaviour
         
     }
 
+    private void OnDestroy()
+    {
+        // The event list is static, so the listener is removed with this canvas.
+        if (EventManager.Instance != null)
+        {
+            EventManager.Instance.StopListening("PlayerLivesValue", SetPlayerLivesValue);
+        }
+    }
+
     /// <summary>
     /// The default null lets this run both as an event listener and as a direct call.
     /// </summary>

@@ -16,6 +16,17 @@ public class GameEvents : MonoBehaviour
         EventManager.Instance.StartListening("Portal", CS_Lebka);
     }
 
+    private void OnDestroy()
+    {
+        // The event list is static, so the listeners are removed with this object.
+        if (EventManager.Instance != null)
+        {
+            EventManager.Instance.StopListening("PlosinaLevel1", CS_PlosinaLevel1);
+            EventManager.Instance.StopListening("Kameny", CS_Kameny);
+            EventManager.Instance.StopListening("Portal", CS_Lebka);
+        }
+    }
+
     public void CS_PlosinaLevel1 (GameObject gameObject)    {
         // Unsubscribing makes the platform cutscene play once. The sender must be non-null because
         // it is renamed.
@@ -26,7 +37,7 @@ public class GameEvents : MonoBehaviour
         MainManager.Instance.GameEvents["Plosina1"] = true;
     }
     public void CS_Kameny (GameObject gameObject)    {
-        // Not unsubscribed or recorded, so this replays on every trigger.
+        // Stays subscribed and is not recorded, so this replays on every trigger.
         TL_Kameny.Play();
     }
     public void CS_Lebka(GameObject gameObject)

@@ -55,6 +55,12 @@ public class MainManager : MonoBehaviour
         // surviving instance keeps its state.
         if (_instance != null)
         {
+            // The surviving instance takes this scene's objects, so that Save writes them.
+            _instance.EnemyParent = EnemyParent;
+            _instance.BlockParent = BlockParent;
+            _instance.HealthParent = HealthParent;
+            _instance.Player = Player;
+            _instance.MainCamera = MainCamera;
             Destroy(gameObject);
             return;
         }
@@ -75,6 +81,15 @@ public class MainManager : MonoBehaviour
         // Raised in Start rather than Awake so listeners that subscribe in their own Awake receive
         // the initial value.
         EventManager.Instance.TriggerEvent("PlayerLivesValue",gameObject);
+    }
+
+    private void OnDestroy()
+    {
+        // The event list is static, so the listener is removed with this manager.
+        if (EventManager.Instance != null)
+        {
+            EventManager.Instance.StopListening("NextLevel", NextLevel);
+        }
     }
 
     private void SetGameEvents()
@@ -104,7 +119,7 @@ public class MainManager : MonoBehaviour
     {
         PlayerLive -= damage;
         // Reaching zero only logs; PlayerLive is not clamped and can go negative.
-        if (PlayerLive < 0) { 
+        if (PlayerLive <= 0) { 
             Debug.Log("Game Over!");
         }
         EventManager.Instance.TriggerEvent("PlayerLivesValue",gameObject);

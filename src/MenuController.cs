@@ -17,6 +17,15 @@ public class MenuController : MonoBehaviour
 
     }
 
+    private void OnDestroy()
+    {
+        // The event list is static, so the listener is removed with this menu.
+        if (EventManager.Instance != null)
+        {
+            EventManager.Instance.StopListening("Menu", Menu);
+        }
+    }
+
     /// <summary>
     /// Each Menu event toggles the pause: it freezes time and shows the menu, then restores both.
     /// </summary>

@@ -253,7 +253,7 @@ public class PlayerController : MonoBehaviour
     {
         // No layer mask here, so any collider below counts.
         RaycastHit2D raycastHit = Physics2D.Raycast(transform.position + new Vector3(0.5f, -0.1f, 0), Vector3.down);
-        if (raycastHit.distance <= rayDistance)
+        if (raycastHit.collider != null && raycastHit.distance <= rayDistance)
         {
             return true;
         }
@@ -262,7 +262,7 @@ public class PlayerController : MonoBehaviour
     private bool OnRayGroundLeft(float rayDistance = 0.6f)
     {
         RaycastHit2D raycastHit = Physics2D.Raycast(transform.position + new Vector3(-0.5f, -0.1f, 0), Vector3.down);
-        if (raycastHit.distance <= rayDistance)
+        if (raycastHit.collider != null && raycastHit.distance <= rayDistance)
         {
             return true;
         }

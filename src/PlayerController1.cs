@@ -227,7 +227,7 @@ public class PlayerController1 : MonoBehaviour
         RaycastHit2D hit1 = Physics2D.Raycast(start1, end1, rayDistance, LayerMask.GetMask("Ground"));
 
         Debug.DrawRay(transform.position + new Vector3(-0.12f, -0.6f), Vector3.down * hit.distance, Color.blue);
-        Debug.DrawRay(transform.position + new Vector3(0.15f, -0.6f), Vector3.down * hit.distance, Color.blue);
+        Debug.DrawRay(transform.position + new Vector3(0.15f, -0.6f), Vector3.down * hit1.distance, Color.blue);
         if (hit || hit1)
         {
             grounding = true;
@@ -264,7 +264,7 @@ public class PlayerController1 : MonoBehaviour
         Vector3 end = Vector3.down;
 
         RaycastHit2D hit = Physics2D.Raycast(start, end);
-        if (hit.distance <= rayDistance)
+        if (hit.collider != null && hit.distance <= rayDistance)
         {
             return true;
         }
@@ -277,7 +277,7 @@ public class PlayerController1 : MonoBehaviour
         Vector3 end = Vector3.down;
 
         RaycastHit2D hit = Physics2D.Raycast(start, end);
-        if (hit.distance <= rayDistance)
+        if (hit.collider != null && hit.distance <= rayDistance)
         {
             return true;
         }

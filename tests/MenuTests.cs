@@ -155,6 +155,10 @@ public class MenuTests : SceneTest
         Place(-6);
         Engine.Frame();
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+        // The manager kept from the first level saves this level's player.
+        Place(3);
+        MainManager.Instance.Save();
+        Assert.Equal(3, JsonUtility.FromJson<SaveObjects>(File.ReadAllText(SavePath)).PlayerSaveData.Position.x);
 
         Engine.Frame();
         Place(-4.8f);

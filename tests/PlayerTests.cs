@@ -17,6 +17,20 @@ public class PlayerTests : SceneTest
         Send("OnActionMode");
     }
 
+    // Grips the block at the floor's left end, where nothing lies below, and pushes on that way.
+    static void PushBlockOffTheLeftEnd()
+    {
+        Send("OnMove", -1);
+        Send("OnMove", 0);
+        body.velocity = Vector2.zero;
+        Place(-9.6f);
+        Scenes.Block.transform.position = new Vector3(-10.6f, 0);
+        Engine.Frame();
+        Send("OnAction");
+        Send("OnMove", -1);
+        Engine.Run(0.2f);
+    }
+
     [Fact]
     public void PlayerWalksUpToTheCapTurnsLeftAndJumpsOnlyFromTheGround()
     {
@@ -119,6 +133,9 @@ public class PlayerTests : SceneTest
         Assert.Same(MainManager.Instance.BlockParent, block.parent);
         Engine.Run(1);
         Assert.Equal(-6, body.velocity.x, 4);
+
+        PushBlockOffTheLeftEnd();
+        Assert.Equal(-9.6f, player.position.x, 4);
     }
 
     [Fact]
@@ -289,5 +306,9 @@ public class PlayerTests : SceneTest
         Send("OnJump");
         Engine.Frame();
         Assert.Equal(10 - 0.1962f, body.velocity.y, 4);
+
+        Send("OnActionMode");
+        PushBlockOffTheLeftEnd();
+        Assert.Equal(-9.6f, Scenes.Player.transform.position.x, 4);
     }
 }

@@ -122,8 +122,7 @@ namespace UnityEngine
         internal override void Release()
         {
             foreach (Transform child in transform) Destroy(child.gameObject);
-            foreach (var component in components) component.destroyed = true;
-            components.Clear();
+            foreach (var component in components.ToArray()) Destroy(component);
             transform.parent?.children.Remove(transform);
             Engine.objects.Remove(this);
         }
@@ -152,7 +151,12 @@ namespace UnityEngine
             return copy;
         }
 
-        internal override void Release() => gameObject.components.Remove(this);
+        // A script that has woken gets OnDestroy.
+        internal override void Release()
+        {
+            if (this is MonoBehaviour behaviour && awoken) Engine.Call(behaviour, "OnDestroy");
+            gameObject.components.Remove(this);
+        }
     }
 
     public class Transform : Component, IEnumerable

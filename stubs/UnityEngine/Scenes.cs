@@ -36,14 +36,15 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => LoadScene(Array.IndexOf(Engine.Scenes, sceneName));
 
-        // Every object not kept by DontDestroyOnLoad goes, then the new scene is raised.
+        // The new scene is raised, then every older object not kept by DontDestroyOnLoad goes.
         internal static void LoadPending()
         {
             if (Engine.pendingScene is not int index) return;
             Engine.pendingScene = null;
-            foreach (var gameObject in Engine.objects.Where(o => o.transform.parent is null && !o.keep).ToList()) Object.Destroy(gameObject);
+            var old = Engine.objects.Where(o => o.transform.parent is null && !o.keep).ToList();
             active = new Scene { buildIndex = index, name = Engine.Scenes[index] };
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+            foreach (var gameObject in old) Object.Destroy(gameObject);
         }
 
         internal static void Reset()
