@@ -32,7 +32,7 @@ public class CanvasUpdate : MonoBehaviour
     {
         PlayerLiveValue.text = MainManager.Instance.PlayerLive.ToString()+"/"+MainManager.Instance.PlayerLiveMax.ToString();
         // Lives as a fraction of the maximum, e.g. 3 of 4 gives 0.75.
-        float i = (float)MainManager.Instance.PlayerLive / (float)MainManager.Instance.PlayerLiveMax;
+        float i = MainManager.Instance.PlayerLive / MainManager.Instance.PlayerLiveMax;
         if (i >= 0.76f)
             ImageHealthBar.color = Color.green;
         // The checks run in order, so a lower band overwrites a higher one: 0.4 ends red.

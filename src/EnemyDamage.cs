@@ -26,7 +26,7 @@ public class EnemyDamage : MonoBehaviour
     {
         if (EnemyLive > 0)
         {
-            DamageText.text = "-" + $"{Power}";
+            DamageText.text = $"-{Power}";
             DamageMove();
         }
         else

@@ -178,10 +178,8 @@ public class MainManager : MonoBehaviour
         }
         // Keys and Values of one unmodified Dictionary enumerate in matching order, so the two
         // arrays pair by index. JsonUtility cannot serialize a Dictionary directly.
-        var keys = GameEvents.Keys.ToArray();
-        var values = GameEvents.Values.ToArray();
-        saveObjects.GameEventKey = keys;
-        saveObjects.GameEventValue = values;
+        saveObjects.GameEventKey = GameEvents.Keys.ToArray();
+        saveObjects.GameEventValue = GameEvents.Values.ToArray();
 
         string json = JsonUtility.ToJson(saveObjects);
         File.WriteAllText(saveDataPath, json);

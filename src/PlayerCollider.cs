@@ -28,14 +28,10 @@ public class PlayerCollider : MonoBehaviour
             MainManager.Instance.PlayerLiveDec(EnemyGetDamage);
             enemy.EnemyLive -= PlayerGetDamage;
             
-            var tmp = Instantiate(PlayerDamagePrefab, transform.position + new Vector3(0, 2f, 0), Quaternion.identity);
-            PlayerDamage Dpclass = tmp.GetComponent<PlayerDamage>();
             // Receives health already reduced by the hit, because PlayerLiveDec ran first.
-            Dpclass.StartDamage(MainManager.Instance.PlayerLive, EnemyGetDamage, collision.gameObject);
+            Instantiate(PlayerDamagePrefab, transform.position + new Vector3(0, 2f, 0), Quaternion.identity).GetComponent<PlayerDamage>().StartDamage(MainManager.Instance.PlayerLive, EnemyGetDamage, collision.gameObject);
 
-            var tmp2 = Instantiate(EnemyDamagePrefab, transform.position + new Vector3(0, 0.05f, 0), Quaternion.identity);
-            EnemyDamage Edclass = tmp2.GetComponent<EnemyDamage>();
-            Edclass.StartDamage(enemy.EnemyLive, PlayerGetDamage, collision.gameObject);
+            Instantiate(EnemyDamagePrefab, transform.position + new Vector3(0, 0.05f, 0), Quaternion.identity).GetComponent<EnemyDamage>().StartDamage(enemy.EnemyLive, PlayerGetDamage, collision.gameObject);
         }
 
         if (collision.tag == "GoNextLevel")

@@ -178,8 +178,7 @@ public class PlayerController : MonoBehaviour
             }
             if (paka != null && paka.tag == "Paka")
             {
-                var namePaka = paka.name;
-                switch (namePaka)
+                switch (paka.name)
                 {
                     case "Paka_Plosina1":
                         animator.SetTrigger("Using_paka");

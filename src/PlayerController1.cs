@@ -219,12 +219,10 @@ public class PlayerController1 : MonoBehaviour
         // Two short rays start at the feet, 0.12 left and 0.15 right of centre, and test only the
         // Ground layer. Either hit counts as grounded.
         Vector2 start = transform.position + new Vector3(-0.12f, -0.6f);
-        Vector2 end = Vector3.down;
-        RaycastHit2D hit = Physics2D.Raycast(start, end, rayDistance, LayerMask.GetMask("Ground"));
+        RaycastHit2D hit = Physics2D.Raycast(start, Vector3.down, rayDistance, LayerMask.GetMask("Ground"));
 
         Vector2 start1 = transform.position + new Vector3(0.15f, -0.6f);
-        Vector2 end1 = Vector3.down;
-        RaycastHit2D hit1 = Physics2D.Raycast(start1, end1, rayDistance, LayerMask.GetMask("Ground"));
+        RaycastHit2D hit1 = Physics2D.Raycast(start1, Vector3.down, rayDistance, LayerMask.GetMask("Ground"));
 
         Debug.DrawRay(transform.position + new Vector3(-0.12f, -0.6f), Vector3.down * hit.distance, Color.blue);
         Debug.DrawRay(transform.position + new Vector3(0.15f, -0.6f), Vector3.down * hit1.distance, Color.blue);
@@ -243,8 +241,7 @@ public class PlayerController1 : MonoBehaviour
         // The ray has no length or layer limit, so the nearest collider in any layer wins and can
         // hide a target behind it. Distance is checked afterwards.
         Vector3 start = transform.position + new Vector3(0, offsetY);
-        Vector3 end = Vector3.right * look;
-        RaycastHit2D hit = Physics2D.Raycast(start, end);
+        RaycastHit2D hit = Physics2D.Raycast(start, Vector3.right * look);
 
         Debug.DrawRay(transform.position + new Vector3(0, offsetY), Vector3.right * hit.distance * look, Color.red);
 
@@ -261,9 +258,7 @@ public class PlayerController1 : MonoBehaviour
     bool OnRayGroundRight(float rayDistance = 0.6f)
     {
         Vector3 start = transform.position + new Vector3(0.5f, -0.1f);
-        Vector3 end = Vector3.down;
-
-        RaycastHit2D hit = Physics2D.Raycast(start, end);
+        RaycastHit2D hit = Physics2D.Raycast(start, Vector3.down);
         if (hit.collider != null && hit.distance <= rayDistance)
         {
             return true;
@@ -274,9 +269,7 @@ public class PlayerController1 : MonoBehaviour
     bool OnRayGroundLeft(float rayDistance = 0.6f)
     {
         Vector3 start = transform.position + new Vector3(-0.5f, -0.1f);
-        Vector3 end = Vector3.down;
-
-        RaycastHit2D hit = Physics2D.Raycast(start, end);
+        RaycastHit2D hit = Physics2D.Raycast(start, Vector3.down);
         if (hit.collider != null && hit.distance <= rayDistance)
         {
             return true;
