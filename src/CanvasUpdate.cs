@@ -32,15 +32,15 @@ public class CanvasUpdate : MonoBehaviour
     {
         PlayerLiveValue.text = MainManager.Instance.PlayerLive.ToString()+"/"+MainManager.Instance.PlayerLiveMax.ToString();
         // Lives as a fraction of the maximum, e.g. 3 of 4 gives 0.75.
-        float i = MainManager.Instance.PlayerLive / MainManager.Instance.PlayerLiveMax;
-        if (i >= 0.76f)
+        float fraction = MainManager.Instance.PlayerLive / MainManager.Instance.PlayerLiveMax;
+        if (fraction >= 0.76f)
             ImageHealthBar.color = Color.green;
         // The checks run in order, so a lower band overwrites a higher one: 0.4 ends red.
-        if (i <= 0.75f)
+        if (fraction <= 0.75f)
             ImageHealthBar.color = Color.yellow;
-        if (i <= 0.5f)
+        if (fraction <= 0.5f)
             ImageHealthBar.color = Color.red;
 
-        HealthBar.value = i;
+        HealthBar.value = fraction;
     }
 }

@@ -53,22 +53,22 @@ public class EnemyDamage : MonoBehaviour
     private IEnumerator DamageMoveCoroutine()
     {
         
-        Color alphaValue;
+        Color color;
         // Alpha drops 0.05 and height rises 0.05 every 0.05 s: about 20 steps, roughly one second
         // and one unit up.
         while (DamageText.color.a >= 0)
         {
             transform.position += new Vector3(0, 0.05f, 0);
-            alphaValue = DamageText.color;
-            alphaValue.a -= 0.05f;
-            DamageText.color = alphaValue;
+            color = DamageText.color;
+            color.a -= 0.05f;
+            DamageText.color = color;
             yield return new WaitForSeconds(0.05f);
             
         }
         DamageText.text = string.Empty;
-        alphaValue = DamageText.color;
-        alphaValue.a = 1;
-        DamageText.color = alphaValue;
+        color = DamageText.color;
+        color.a = 1;
+        DamageText.color = color;
         transform.position = new Vector3(transform.position.x, currentPosition_Y, transform.position.z);
         Destroy(gameObject);
     }

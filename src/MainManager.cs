@@ -233,7 +233,7 @@ public class MainManager : MonoBehaviour
             // Zip stops at the shorter array, and duplicate keys make ToDictionary throw. Flags
             // missing from the file are gone afterwards, and indexing them then throws
             // KeyNotFoundException.
-            GameEvents = saveObjects.GameEventKey.Zip(saveObjects.GameEventValue, (s, i) => new { s, i }).ToDictionary(item => item.s, item => item.i);
+            GameEvents = saveObjects.GameEventKey.Zip(saveObjects.GameEventValue, (key, value) => new { key, value }).ToDictionary(item => item.key, item => item.value);
 
             // Clears grip and attack state that saved positions would otherwise contradict.
             PlayerState.SetAllPlayerStateFalse();

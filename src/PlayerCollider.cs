@@ -4,12 +4,8 @@ public class PlayerCollider : MonoBehaviour
 {
     [SerializeField] public GameObject EnemyDamagePrefab;
     [SerializeField] public GameObject PlayerDamagePrefab;
-    private float PlayerGetDamage;
-    private float EnemyGetDamage;
-    /// <summary>
-    /// Despite the names, EnemyGetDamage is taken from the player and PlayerGetDamage from the
-    /// enemy.
-    /// </summary>
+    private float DamageToEnemy;
+    private float DamageToPlayer;
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.tag == "Enemy")
@@ -19,19 +15,19 @@ public class PlayerCollider : MonoBehaviour
             var playerDamage = 100 * MainManager.Instance.PlayerDamage;
             // With Damage 5, EnemyLive 20 and PlayerDamage 10, this gives ceil(100 / 1000 * 10 /
             // 2) = ceil(0.5) = 1.
-            EnemyGetDamage = Mathf.Ceil((enemyDamage / playerDamage * 10f) / 2);//round up for integers
+            DamageToPlayer = Mathf.Ceil((enemyDamage / playerDamage * 10f) / 2);//round up for integers
             // With PlayerLive 100, PlayerDamage 10 and enemy 20 × 5, this gives 1000 / 100 = 10.
-            PlayerGetDamage = Mathf.Abs(Mathf.RoundToInt(MainManager.Instance.PlayerLive * MainManager.Instance.PlayerDamage / (enemy.EnemyLive * enemy.Damage)));
+            DamageToEnemy = Mathf.Abs(Mathf.RoundToInt(MainManager.Instance.PlayerLive * MainManager.Instance.PlayerDamage / (enemy.EnemyLive * enemy.Damage)));
             // A floor of 1 makes every contact cost both sides something.
-            if (EnemyGetDamage < 1f) { EnemyGetDamage = 1f; }
-            if (PlayerGetDamage < 1f) { PlayerGetDamage = 1f; }
-            MainManager.Instance.PlayerLiveDec(EnemyGetDamage);
-            enemy.EnemyLive -= PlayerGetDamage;
+            if (DamageToPlayer < 1f) { DamageToPlayer = 1f; }
+            if (DamageToEnemy < 1f) { DamageToEnemy = 1f; }
+            MainManager.Instance.PlayerLiveDec(DamageToPlayer);
+            enemy.EnemyLive -= DamageToEnemy;
             
             // Receives health already reduced by the hit, because PlayerLiveDec ran first.
-            Instantiate(PlayerDamagePrefab, transform.position + new Vector3(0, 2f, 0), Quaternion.identity).GetComponent<PlayerDamage>().StartDamage(MainManager.Instance.PlayerLive, EnemyGetDamage, collision.gameObject);
+            Instantiate(PlayerDamagePrefab, transform.position + new Vector3(0, 2f, 0), Quaternion.identity).GetComponent<PlayerDamage>().StartDamage(MainManager.Instance.PlayerLive, DamageToPlayer, collision.gameObject);
 
-            Instantiate(EnemyDamagePrefab, transform.position + new Vector3(0, 0.05f, 0), Quaternion.identity).GetComponent<EnemyDamage>().StartDamage(enemy.EnemyLive, PlayerGetDamage, collision.gameObject);
+            Instantiate(EnemyDamagePrefab, transform.position + new Vector3(0, 0.05f, 0), Quaternion.identity).GetComponent<EnemyDamage>().StartDamage(enemy.EnemyLive, DamageToEnemy, collision.gameObject);
         }
 
         if (collision.tag == "GoNextLevel")
